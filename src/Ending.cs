@@ -18,7 +18,7 @@ public class Ending : MonoBehaviour {
 	
 	public void GotoTitle() {
 		SingletonMonoBehaviour<SoundManager>.Instance.Play( "ok" );
-		SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( "Title", 2f, "000000" );
+		SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( "Title", 2f, "000000", false );
 		SingletonMonoBehaviour<SoundManager>.Instance.Stop( "Immersed" );
 		SingletonMonoBehaviour<SoundManager>.Instance.Stop( "goro05f" );
 	}
