@@ -146,6 +146,8 @@ namespace UnityEngine
 			return Engine.Live().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
 		}
 
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
