@@ -232,6 +232,7 @@ namespace UnityEngine
 		public float maxDistance = 500f;
 		public AudioRolloffMode rolloffMode;
 		bool playing, paused;
+		internal bool awoken;
 
 		public bool isPlaying { get { return playing && !paused; } }
 

@@ -30,6 +30,9 @@ namespace UnityEngine
 		internal static string activeScene = "";
 		internal static readonly List<string> gui = new List<string>();
 
+		/// <summary>Progress a scene load makes each second: about two seconds to reach 0.9.</summary>
+		const float LoadSpeed = 0.45f;
+
 		public static bool QuitRequested { get; internal set; }
 
 		public static IReadOnlyList<string> GuiLog { get { return gui; } }
@@ -44,6 +47,7 @@ namespace UnityEngine
 
 		public static void Click() { clickNext = true; }
 
+		/// <summary>The touches of the next frame; a finger not ended stays down, Stationary, after it.</summary>
 		public static void SetTouches(params Touch[] next) { touchesNext = next; }
 
 		internal static GameObject[] Live() { return objects.Where(o => !o.destroyed).ToArray(); }
@@ -90,6 +94,9 @@ namespace UnityEngine
 					mb.awoken = true;
 					Send(mb, "Awake");
 				}
+			}
+			foreach (AudioSource source in go.GetComponents<AudioSource>()) {
+				if (!source.awoken && (source.awoken = true) && source.playOnAwake && source.clip != null) source.Play();
 			}
 		}
 
@@ -144,11 +151,10 @@ namespace UnityEngine
 			clicked = clickNext;
 			touches = touchesNext;
 			clickNext = false;
-			touchesNext = new Touch[0];
 
 			foreach (AsyncOperation op in loads.ToArray()) {
 				if (op.progress < 0.9f) {
-					op.progress = 0.9f;
+					op.progress = Math.Min(0.9f, op.progress + deltaTime * LoadSpeed);
 				} else if (op.allowSceneActivation) {
 					loads.Remove(op);
 					LoadScene(op.sceneName);
@@ -176,7 +182,8 @@ namespace UnityEngine
 			foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
 			destroyQueue.Clear();
 			clicked = false;
-			touches = new Touch[0];
+			touchesNext = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+				.Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
