@@ -16,6 +16,7 @@ public class CameraManager : MonoBehaviour {
 		SaveData saveData = FlagManager.Instance.saveData;
 		if (saveData != null && saveData.camera != string.Empty) {
 			mainCamera = GameObject.Find (FlagManager.Instance.saveData.camera).GetComponent <Camera> ();
+			saveData.camera = string.Empty;
 		}
 
 		// 保存データがヌルの場合は通常通り起動

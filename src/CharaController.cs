@@ -74,6 +74,7 @@ public class CharaController : MonoBehaviour {
 			transform.eulerAngles = rot;
 
 			life = saveData.playerLife;
+			saveData.sceneName = string.Empty;
 		}
 
 		controller = GetComponent <CharacterController>();
