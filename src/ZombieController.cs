@@ -90,9 +90,9 @@ public class ZombieController : MonoBehaviour {
 			agent.SetDestination(target.position);
 
 
-			// No new attack starts while the attack animation flag is set or while heading for a
-			// gascan.
-			if(!animator.GetBool("attack") && !isGascan)
+			// No new attack starts while the attack animation flag or the crawl attack timer is set,
+			// or while heading for a gascan.
+			if(!animator.GetBool("attack") && !isAttack && !isGascan)
 			{
 			float dist = Vector3.Distance(player.transform.position, transform.position);
 				if (dist <= attackRange)
