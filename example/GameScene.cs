@@ -172,10 +172,11 @@ public static class GameScene
 		cart.Add<AudioSource>(a => { a.clip = Clip("Sounds/rattle"); a.loop = true; });
 
 		Puzzle puzzle = Obj("Puzzle", null, 9, 1.5f, 2).Add<Puzzle>();
+		puzzle.transform.eulerAngles = new Vector3(0, 180, 0);
 		string[] tiles = { "0", "1", "2", "3", "7", "4", "6", "5", null };
 		puzzle.pieces = new GameObject[9];
 		for (int i = 0; i < 9; i++) {
-			if (tiles[i] != null) puzzle.pieces[i] = Obj(tiles[i], puzzle.gameObject, i % 3 * 0.79f, -(i / 3) * 0.478f, 0);
+			if (tiles[i] != null) puzzle.pieces[i] = Obj(tiles[i], puzzle.gameObject, -(i % 3) * 0.79f, -(i / 3) * 0.478f, 0);
 		}
 		puzzle.cutScene = cutScene;
 		puzzle.panelCanvas = puzzleCanvas;

@@ -134,7 +134,7 @@ public class CutScene : MonoBehaviour {
 			// them.
 			if (rotateAroundObj.transform.eulerAngles.z <= rotateAroundTop) {
 				if (rotateAroundObj.transform.eulerAngles.z >= rotateAroundBottom) {
-					transform.eulerAngles = new Vector3(0, 0, (rotateAroundTop + rotateAroundBottom) / 2);
+					rotateAroundObj.transform.eulerAngles = new Vector3(0, 0, (rotateAroundTop + rotateAroundBottom) / 2);
 					isRotateAround = false;
 				}
 			}

@@ -15,6 +15,7 @@ public class ItemTouch : MonoBehaviour {
     // event.
     if (isItemTouched) {
       gameObject.SetActive(false);
+      isItemTouched = false;
     } else {
       gameObject.SetActive(false);
       cutScene.GetComponent<CutScene>().SetStart(nothingItemEvent);

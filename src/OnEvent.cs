@@ -145,7 +145,7 @@ public class OnEvent : MonoBehaviour {
 		}
 
 		// 条件フラグの値が違ったら
-		if(confirmFlag != null && FlagManager.Instance.flags[confirmFlag] != confirmValue)
+		if(confirmFlag != string.Empty && FlagManager.Instance.flags[confirmFlag] != confirmValue)
 			return;
 
 		// ONEVENTのTAGがTagと同じだったら
@@ -161,7 +161,7 @@ public class OnEvent : MonoBehaviour {
 		}
 
 		// 条件フラグの値が違ったら
-		if(confirmFlag != null && FlagManager.Instance.flags[confirmFlag] != confirmValue)
+		if(confirmFlag != string.Empty && FlagManager.Instance.flags[confirmFlag] != confirmValue)
 			return;
 
 		// ONEVENTのTAGがTagと同じだったら
@@ -177,7 +177,7 @@ public class OnEvent : MonoBehaviour {
 		}
 
 		// 条件フラグの値が違ったら
-		if(confirmFlag != null && FlagManager.Instance.flags[confirmFlag] != confirmValue)
+		if(confirmFlag != string.Empty && FlagManager.Instance.flags[confirmFlag] != confirmValue)
 			return;
 
 		// ONEVENTのTAGがTagと同じだったら

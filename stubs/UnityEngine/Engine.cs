@@ -25,6 +25,7 @@ namespace UnityEngine
 		static int building;
 		static bool clickNext;
 		static Touch[] touchesNext = new Touch[0];
+		static bool touchesSet;
 		internal static bool clicked;
 		internal static Touch[] touches = new Touch[0];
 		internal static string activeScene = "";
@@ -47,8 +48,12 @@ namespace UnityEngine
 
 		public static void Click() { clickNext = true; }
 
-		/// <summary>The touches of the next frame; a finger not ended stays down, Stationary, after it.</summary>
-		public static void SetTouches(params Touch[] next) { touchesNext = next; }
+		/// <summary>
+		/// The touches of the next frame; a finger not ended stays down: the frame after repeats it (a tap
+		/// typed right after is handled in its press frame, as the EventSystem runs first in Unity), then
+		/// Stationary.
+		/// </summary>
+		public static void SetTouches(params Touch[] next) { touchesNext = next; touchesSet = true; }
 
 		internal static GameObject[] Live() { return objects.Where(o => !o.destroyed).ToArray(); }
 
@@ -150,6 +155,8 @@ namespace UnityEngine
 			Time.time += deltaTime;
 			clicked = clickNext;
 			touches = touchesNext;
+			bool repeat = touchesSet;
+			touchesSet = false;
 			clickNext = false;
 
 			foreach (AsyncOperation op in loads.ToArray()) {
@@ -183,7 +190,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			clicked = false;
 			touchesNext = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-				.Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
+				.Select(t => repeat ? t : new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -366,6 +373,7 @@ namespace UnityEngine
 			gui.Clear();
 			clickNext = clicked = false;
 			touches = touchesNext = new Touch[0];
+			touchesSet = false;
 			activeScene = "";
 			QuitRequested = false;
 			Time.time = 0f;
