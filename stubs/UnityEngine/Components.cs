@@ -81,8 +81,6 @@ namespace UnityEngine
 		public Collider collider { get; private set; }
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Rigidbody : Component
@@ -91,7 +89,6 @@ namespace UnityEngine
 		bool sleeping;
 		public Vector3 angularVelocity;
 		public bool isKinematic;
-		public bool useGravity = true;
 
 		public Vector3 velocity { get { return velocityField; } set { velocityField = value; sleeping = false; } }
 
@@ -214,10 +211,7 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 

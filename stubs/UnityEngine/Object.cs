@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -71,7 +69,6 @@ namespace UnityEngine
 		internal bool activeField = true, keptOnLoad, isPrefab;
 		internal Func<GameObject> prefabBuild;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -106,11 +103,7 @@ namespace UnityEngine
 			Engine.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string value) { return tag == value; }
-
 		public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
-
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
@@ -170,11 +163,7 @@ namespace UnityEngine
 
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
-		public bool CompareTag(string value) { return gameObject.tag == value; }
-
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
@@ -209,11 +198,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public enum Space { World, Self }
@@ -229,8 +214,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
-
-		public Transform root { get { return parentField == null ? this : parentField.root; } }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -286,10 +269,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
@@ -320,8 +299,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 
 		public bool IsChildOf(Transform other)
 		{

@@ -29,8 +29,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		/// <summary>Every asset in the folder and below it, in name order.</summary>
 		public static Object[] LoadAll(string path)
 		{
@@ -179,8 +177,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print("[log] " + message); }
-
-		public static void LogWarning(object message) { Engine.Print("[warning] " + message); }
 
 		public static void LogError(object message) { Engine.Print("[error] " + message); }
 	}
