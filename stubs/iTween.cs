@@ -1,3 +1,4 @@
+// Stand-in for the iTween plugin (a replacement written for this project, not the plugin itself).
 using UnityEngine;
 using System;
 using System.Collections;
