@@ -101,7 +101,9 @@ namespace UnityEngine
 				}
 			}
 			foreach (AudioSource source in go.GetComponents<AudioSource>()) {
-				if (!source.awoken && (source.awoken = true) && source.playOnAwake && source.clip != null) source.Play();
+				if (source.awoken) continue;
+				source.awoken = true;
+				if (source.playOnAwake && source.clip != null) source.Play();
 			}
 		}
 
@@ -175,22 +177,26 @@ namespace UnityEngine
 					Send(mb, "Start");
 				}
 			}
-			foreach (MonoBehaviour mb in Behaviours().Where(b => b.started).ToArray()) {
-				if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, "Update");
-			}
+			SendToStarted("Update");
 			Physics(deltaTime);
 			RunCoroutines(false);
 			gui.Clear();
 			GUI.color = Color.white;
-			foreach (MonoBehaviour mb in Behaviours().Where(b => b.started).ToArray()) {
-				if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, "OnGUI");
-			}
+			SendToStarted("OnGUI");
 			RunCoroutines(true);
 			foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
 			destroyQueue.Clear();
 			clicked = false;
 			touchesNext = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
 				.Select(t => repeat ? t : new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
+		}
+
+		/// <summary>A message to every started behaviour that is still active, enabled and not being destroyed.</summary>
+		static void SendToStarted(string message)
+		{
+			foreach (MonoBehaviour mb in Behaviours().Where(b => b.started).ToArray()) {
+				if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, message);
+			}
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()

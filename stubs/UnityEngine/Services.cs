@@ -22,8 +22,7 @@ namespace UnityEngine
 			asset = Engine.Prefab(path);
 			if (asset == null) {
 				string folder = Path.Combine(Engine.ResourcesPath, Path.GetDirectoryName(path) ?? "");
-				string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault(f => FromFile(f) != null) : null;
-				asset = file == null ? null : FromFile(file);
+				asset = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").Select(FromFile).FirstOrDefault(a => a != null) : null;
 			}
 			if (asset != null) loaded[path] = asset;
 			return asset;
