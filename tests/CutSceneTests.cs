@@ -4,23 +4,7 @@ using Xunit;
 
 public class CutSceneTests : GameTest
 {
-	static int Flag(string key) { return FlagManager.Instance.flags[key]; }
-
-	static CutScene Scene() { return Get<CutScene>("CutScene"); }
-
 	static string Line() { return Get<Text>("EventText").text; }
-
-	void Enter()
-	{
-		Do("tap TitleMenu NewGame");
-		while (!Printed("[scene] Exterior")) Do("wait 0.1");
-	}
-
-	void Ready()
-	{
-		Enter();
-		Do("wait 6");
-	}
 
 	/// Opening plays on its clock with the controls hidden, once: not again when its flag is set.
 	[Fact]

@@ -4,21 +4,10 @@ using Xunit;
 
 public class EventTests : GameTest
 {
-	static int Flag(string key) { return FlagManager.Instance.flags[key]; }
-
-	static CutScene Scene() { return Get<CutScene>("CutScene"); }
-
 	static void Place(float x, float yaw)
 	{
 		Obj("Player").transform.position = new Vector3(x, 0, 0);
 		Obj("Player").transform.eulerAngles = new Vector3(0, yaw, 0);
-	}
-
-	void Ready()
-	{
-		Do("tap TitleMenu NewGame");
-		while (!Printed("[scene] Exterior")) Do("wait 0.1");
-		Do("wait 6");
 	}
 
 	void Use(string item, string wait)

@@ -39,9 +39,27 @@ public abstract class GameTest : IDisposable
 
 	protected static T Get<T>(string name) { return Obj(name).GetComponent<T>(); }
 
+	protected static int Flag(string key) { return FlagManager.Instance.flags[key]; }
+
+	protected static CutScene Scene() { return Get<CutScene>("CutScene"); }
+
 	protected void NewGame()
 	{
 		Do("tap TitleMenu NewGame", "wait 9");
+	}
+
+	/// <summary>A new game, up to the frame Exterior has loaded.</summary>
+	protected void Enter()
+	{
+		Do("tap TitleMenu NewGame");
+		while (!Printed("[scene] Exterior")) Do("wait 0.1");
+	}
+
+	/// <summary>A new game in Exterior, with its opening script over.</summary>
+	protected void Ready()
+	{
+		Enter();
+		Do("wait 6");
 	}
 
 	public void Dispose()
