@@ -53,7 +53,7 @@ public static class GameScene
 			new FootStepSounds.StepInfo { groundTag = "Ground", clips = new List<AudioClip> { Clip("Sounds/step01"), Clip("Sounds/step02") } } });
 		CharaController chara = player.Add<CharaController>();
 		GameObject touch = Obj("EventTouch", player, 0, 0, 0.8f, "EventTouch", false);
-		touch.Box(0.6f, 1.8f, 0.6f);
+		touch.Box(0.8f, 1.8f, 0.8f);
 		GameObject itemTouch = Obj("ItemTouch", player, 0, 0, 0.8f, "ItemTouch", false);
 		itemTouch.Box(0.6f, 1.8f, 0.6f);
 		GameObject checker = Obj("EventChecker", player, 0, 0, 0.8f, "EventChecker");

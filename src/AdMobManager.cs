@@ -40,6 +40,16 @@ public class AdMobManager : SingletonMonoBehaviour<AdMobManager> {
     interstitial.LoadAd(new AdRequest.Builder().Build());
   }
 
+  /// <summary>
+  /// タイトルが開くたびにバナーを表示する(Awake で消える重複分は除く)
+  /// </summary>
+  public void OnLevelWasLoaded(int level)
+  {
+    if (this == Instance && Application.loadedLevelName == "Title") {
+      banner.ShowBannerView();
+    }
+  }
+
   public void ShowBanner()
   {
     banner.ShowBannerView();

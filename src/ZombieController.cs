@@ -187,6 +187,7 @@ public class ZombieController : MonoBehaviour {
 			isPatrol = false;
 			agent.enabled = true;
 			target = player.transform;
+			this.targetName = targetName;
 		} else {			
 				foreach (Transform c in targets.transform) {
 					if (c.name == targetName) {
@@ -287,6 +288,9 @@ public class ZombieController : MonoBehaviour {
 			SingletonMonoBehaviour<SoundManager>.Instance.SetPlay(gameObject, deathVoice);
 			StopMoveToTarget();
 			isDead = true;
+			foreach (GameObject obj in attackArea) {
+				obj.SetActive(false);
+			}
 			controller.radius = 0.1f;
 			// Crawling zombies use their own death animation.
 			if(animator.GetBool("crawl"))

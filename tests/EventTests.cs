@@ -15,13 +15,14 @@ public class EventTests : GameTest
 		Do("tap Player Menu", "wait 0.5", "tap Menu Item", "tap Menu ItemChoose " + item, "tap Menu ItemUse", "wait " + wait);
 	}
 
-	/// The check button shows near an event object; Check stops the player and starts the event.
+	/// The check button shows near an event object, at its furthest too; Check stops the player and starts the event.
 	[Fact]
 	public void CheckButtonShowsNearAnEventAndCheckStartsIt()
 	{
 		Ready();
 		Assert.False(Obj("CheckButton").activeSelf);
-		Do("tap Player MoveToForward", "wait 1");
+		Obj("Player").transform.position = new Vector3(0, 0, 0.82f);
+		Do("tap Player MoveToForward");
 		Assert.True(Obj("CheckButton").activeSelf);
 		Do("tap Player Check");
 		Assert.Equal(0, Get<CharaController>("Player").moveDirection.z);
@@ -48,10 +49,10 @@ public class EventTests : GameTest
 
 	/// A collision event with no flag starts its script on enter, stay or exit.
 	[Theory]
-	[InlineData("enter", 1)]
-	[InlineData("stay", 1)]
-	[InlineData("exit", 2.5)]
-	public void CollisionEventWithoutFlagStartsItsScript(string when, float walk)
+	[InlineData("enter")]
+	[InlineData("stay")]
+	[InlineData("exit")]
+	public void CollisionEventWithoutFlagStartsItsScript(string when)
 	{
 		Ready();
 		OnEvent barrel = Get<OnEvent>("Barrel");
@@ -60,7 +61,7 @@ public class EventTests : GameTest
 		barrel.isCollisionStay = when == "stay";
 		barrel.isCollisionExit = when == "exit";
 		Place(-5.5f, 270);
-		Do("tap Player MoveToForward", "wait " + walk);
+		Do("tap Player MoveToForward", "wait 1", "tap Player MoveToBack", "wait 1");
 		Assert.DoesNotContain(Lines, l => l.StartsWith("[error]"));
 		Assert.Equal("Barrel", Scene().cutSceneName);
 		Assert.True(Scene().isStart);

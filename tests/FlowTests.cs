@@ -69,6 +69,7 @@ public class FlowTests : GameTest
 		Do("wait 6");
 		Assert.Equal("[scene] Title", Lines.Last(l => l.StartsWith("[scene]")));
 		Assert.True(Obj("ButtonPanel").activeSelf);
+		Assert.Equal("[ad] banner shown", Lines.Last(l => l.StartsWith("[ad] banner")));
 	}
 
 	/// The long form carries the player into Scene002 (no saving there); the short form returns to Exterior's kept objects.

@@ -148,6 +148,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(-0.1f, Get<Rigidbody>("Cart").velocity.x, 3);
 		Assert.True(cart.position.x < c.x);
 		Assert.True(Get<AudioSource>("Cart").isPlaying);
+		Assert.True(Printed("[sound pause] rattle (Cart)") && Printed("[sound unpause] rattle (Cart)"));
 	}
 
 	/// <summary>G5: an ignored object keeps going and a behaviour disabled before the pause stays disabled after it.</summary>

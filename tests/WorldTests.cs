@@ -14,7 +14,10 @@ public class WorldTests : GameTest
 
 	void Start() { NewGame(); Do("wait 3.5"); }
 
-	/// <summary>G4: patrol turns at PatrolA; the radar spots the player, the zombie chases, attacks, waits out its interval and chases again.</summary>
+	/// <summary>
+	/// G4: patrol turns at PatrolA; the radar spots the player, the zombie chases, attacks, waits out its interval and chases again;
+	/// the patroller, once it has attacked, chases the player past PatrolA.
+	/// </summary>
 	[Fact]
 	public void ZombiesPatrolSpotChaseAttackAndChaseAgain()
 	{
@@ -35,6 +38,11 @@ public class WorldTests : GameTest
 		Do("wait 1");
 		Assert.True(Get<NavMeshAgent>("zombieRadar").enabled);
 		Assert.Equal(2, Count("[sound] Zombie19 (zombieRadar)"));
+		Obj("Player").transform.position = new Vector3(14, 0, -12);
+		for (int i = 0; i < 300 && !Printed("Zombie19 (zombiePatrol)"); i++) Do("wait 0.1");
+		Obj("Player").transform.position = new Vector3(9, 0, -12);
+		Do("wait 9");
+		Assert.Equal(2, Count("[sound] Zombie19 (zombiePatrol)"));
 	}
 
 	/// <summary>G4: a crawling zombie attacks once and its attack ends on the 1.5 s timer while the player stays in reach.</summary>
@@ -71,13 +79,16 @@ public class WorldTests : GameTest
 		Assert.Equal(at, Pos("zombieCrawl"));
 	}
 
-	/// <summary>G4: an Attack kills a standing zombie with backfall and a crawling one with crawldead.</summary>
+	/// <summary>G4: an Attack kills a standing zombie with backfall and a crawling one with crawldead, mid-attack, and its attack area goes off.</summary>
 	[Theory]
 	[InlineData("zombieRadar", "backfall")]
 	[InlineData("zombieCrawl", "crawldead")]
 	public void AttackKillsZombie(string zombie, string state)
 	{
 		Start();
+		Obj("Player").transform.position = Pos(zombie) + new Vector3(1, 0, 0);
+		for (int i = 0; i < 60 && !Printed("Zombie19 (" + zombie + ")"); i++) Do("wait 0.1");
+		Assert.True(Obj(zombie + "Hit").activeSelf);
 		GameObject blast = Obj("Attack");
 		blast.transform.position = Pos(zombie);
 		blast.SetActive(true);
@@ -85,6 +96,8 @@ public class WorldTests : GameTest
 		Assert.True(Get<ZombieController>(zombie).isDead);
 		Assert.Equal(state, State(zombie));
 		Assert.True(Printed("[sound] bosu26a (Attack)"));
+		Do("wait 5");
+		Assert.False(Obj(zombie + "Hit").activeSelf);
 	}
 
 	/// <summary>G4: the gascan draws every zombie, which do not attack there; DialOpen's ChangeState lays zombiePatrol down.</summary>
@@ -133,7 +146,7 @@ public class WorldTests : GameTest
 		Assert.False(Obj("SubCamera").activeSelf);
 	}
 
-	/// <summary>G8: facing the Crate 1 s pushes it; past z -4 its position is saved; backing off stops the push.</summary>
+	/// <summary>G8: the player stops against the Crate, facing it 1 s pushes it and the player follows; past z -4 its position is saved; backing off stops the push.</summary>
 	[Fact]
 	public void CratePushAndSaveRange()
 	{
@@ -146,6 +159,7 @@ public class WorldTests : GameTest
 		Assert.False(Get<OnEvent>("Crate").isPositionSave);
 		Do("wait 4");
 		Assert.True(Pos("Crate").z < -4f);
+		Assert.InRange(Pos("Player").z - Pos("Crate").z, 0.75f, 0.85f);
 		Assert.True(Get<OnEvent>("Crate").isPositionSave);
 		Do("tap Player MoveToBack", "wait 0.2");
 		Assert.True(Get<Rigidbody>("Crate").isKinematic);

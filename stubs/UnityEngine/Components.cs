@@ -56,12 +56,16 @@ namespace UnityEngine
 		public float height = 2f;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
+		const float Contact = 0.001f;
 
 		internal override Vector3 HalfSize { get { return new Vector3(radius, Math.Max(height * 0.5f, radius), radius); } }
 
 		internal override Vector3 Center { get { return center; } }
 
-		/// <summary>Moves by motion over the floor at y = 0, on which it is grounded.</summary>
+		/// <summary>
+		/// Moves by motion over the floor at y = 0, on which it is grounded, and stops against the boxes of
+		/// other objects that are not triggers, a hair inside them so that touching still counts as contact.
+		/// </summary>
 		public void Move(Vector3 motion)
 		{
 			if (!enabled) return;
@@ -70,6 +74,17 @@ namespace UnityEngine
 			isGrounded = end.y <= 0f;
 			if (isGrounded) end.y = 0f;
 			transform.position = end;
+			foreach (GameObject other in Engine.Live()) {
+				if (other == gameObject || !other.activeInHierarchy) continue;
+				foreach (BoxCollider box in other.GetComponents<BoxCollider>()) {
+					if (!box.enabled || box.isTrigger) continue;
+					Vector3 d = WorldCenter - box.WorldCenter, reach = WorldHalfSize + box.WorldHalfSize;
+					float inX = reach.x - Math.Abs(d.x), inZ = reach.z - Math.Abs(d.z);
+					if (inX <= Contact || inZ <= Contact || Math.Abs(d.y) >= reach.y) continue;
+					if (inX < inZ) end.x += Math.Sign(d.x) * (inX - Contact); else end.z += Math.Sign(d.z) * (inZ - Contact);
+					transform.position = end;
+				}
+			}
 			velocity = Time.deltaTime > 0f ? (end - start) / Time.deltaTime : Vector3.zero;
 		}
 	}
@@ -243,9 +258,17 @@ namespace UnityEngine
 			playing = paused = false;
 		}
 
-		public void Pause() { paused = playing; }
+		public void Pause()
+		{
+			if (isPlaying) Engine.Print("[sound pause] " + clip?.name + " (" + gameObject.name + ")");
+			paused = playing;
+		}
 
-		public void UnPause() { paused = false; }
+		public void UnPause()
+		{
+			if (paused) Engine.Print("[sound unpause] " + clip?.name + " (" + gameObject.name + ")");
+			paused = false;
+		}
 	}
 
 	public class TextAsset : Object

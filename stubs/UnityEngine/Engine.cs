@@ -167,6 +167,10 @@ namespace UnityEngine
 				} else if (op.allowSceneActivation) {
 					loads.Remove(op);
 					LoadScene(op.sceneName);
+					// The build index is the scene's place among the registered ones.
+					foreach (MonoBehaviour mb in Behaviours().ToArray()) {
+						if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, "OnLevelWasLoaded", scenes.Keys.ToList().IndexOf(op.sceneName));
+					}
 					op.progress = 1f;
 					op.isDone = true;
 				}
