@@ -168,8 +168,9 @@ namespace UnityEngine
 					loads.Remove(op);
 					LoadScene(op.sceneName);
 					// The build index is the scene's place among the registered ones.
+					int level = scenes.Keys.ToList().IndexOf(op.sceneName);
 					foreach (MonoBehaviour mb in Behaviours().ToArray()) {
-						if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, "OnLevelWasLoaded", scenes.Keys.ToList().IndexOf(op.sceneName));
+						if (mb.isActiveAndEnabled && !mb.pendingDestroy) Send(mb, "OnLevelWasLoaded", level);
 					}
 					op.progress = 1f;
 					op.isDone = true;
