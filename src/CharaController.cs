@@ -332,6 +332,7 @@ public class CharaController : MonoBehaviour {
 		if (isRun) {
 			if (moveDirection.z > 0f) {
 				animator.SetBool ("walk", true);
+				animator.SetBool ("run", false);
 				moveDirection.z = speedWalk;
 			}
 			runButton.SetActive (false);
@@ -339,6 +340,7 @@ public class CharaController : MonoBehaviour {
 		} else {
 			if (moveDirection.z > 0f) {
 				animator.SetBool ("run", true);
+				animator.SetBool ("walk", false);
 				moveDirection.z = speedRun;
 			}
 			runButton.SetActive (true);

@@ -102,7 +102,9 @@ public class CutScene : MonoBehaviour {
 	private void Update() {
 		if (isStart) {
 			//CutScene
-			for (int count = cutSceneCount; count < CutScenes.Count; count++) {
+			// A branch (IFEVENT) loads another scene mid-row; the old rows stop there.
+			List<List<List<string>>> rows = CutScenes;
+			for (int count = cutSceneCount; CutScenes == rows && count < CutScenes.Count; count++) {
 				// Rows must be in ascending time order. The loop does not stop at the first row
 				// that is not yet due, and cutSceneCount counts fired rows rather than recording
 				// which row fired, so a row placed out of order can fire again on a later frame.
@@ -112,7 +114,7 @@ public class CutScene : MonoBehaviour {
 					cutSceneCount++;
 
 					// Starts at 1 because entry 0 is the time stamp, not a command.
-					for (int value = 1; value < CutScenes[count].Count; value++) {
+					for (int value = 1; CutScenes == rows && value < CutScenes[count].Count; value++) {
 						string tag = CutScenes[count][value][0];
 						this.Play(tag, CutScenes[count][value]);
 					}
@@ -567,7 +569,7 @@ public class CutScene : MonoBehaviour {
 			values.RemoveAt(0);
 			for (int i = 0; i < values.Count; i++) {
 				if (values[i] == string.Empty) {
-					values.RemoveAt(i);
+					values.RemoveAt(i--);
 				}
 			}
 

@@ -47,7 +47,7 @@ public class Mine : MonoBehaviour {
 
 	void OnTriggerEnter(Collider collider) {
 
-		if (collider.tag == "Enemy") {
+		if (collider.tag == "Enemy" && !isBom) {
 
 			mine.SetActive(false);
 

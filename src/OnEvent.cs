@@ -68,6 +68,10 @@ public class OnEvent : MonoBehaviour {
 					if (FlagManager.Instance.flags [confirmOrFlags [i]] == confirmOrValues [i]) {
 						break;
 					}
+					// どのOR条件も満たさなければなにもしない
+					if (i == confirmOrFlags.Length - 1) {
+						return;
+					}
 
 			}
 			

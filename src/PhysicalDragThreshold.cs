@@ -21,7 +21,7 @@ public class PhysicalDragThreshold : MonoBehaviour
 	//__________インチをcm変換+ドットが反応するしきい値の設定
 	private void SetDragThreshold()
 	{
-		if (eventSystem != null)
+		if (eventSystem != null && Screen.dpi > 0)
 		{
 			//ドラッグの反応しきい値を設定
 			eventSystem.pixelDragThreshold = (int)(dragThresholdCM * Screen.dpi / inchToCm);

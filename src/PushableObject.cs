@@ -125,6 +125,7 @@ public class PushableObject : MonoBehaviour {
     {
         CheckRange();
     
+        StopAllCoroutines();
         isPushing = false;
         body.velocity = Vector3.zero;
         body.isKinematic = true;
@@ -217,6 +218,7 @@ public class PushableObject : MonoBehaviour {
                 gameObject.GetComponent<OnEvent>().isPositionSave = false;
             }
         }
+        if (saveRangeXTop.Length > 0 && !gameObject.GetComponent<OnEvent>().isPositionSave) return;    //X座標が範囲外ならセーブ不可
 
         for (int num = 0; num < saveRangeYTop.Length; ++num)
         {
@@ -230,6 +232,7 @@ public class PushableObject : MonoBehaviour {
                 gameObject.GetComponent<OnEvent>().isPositionSave = false;
             }
         }
+        if (saveRangeYTop.Length > 0 && !gameObject.GetComponent<OnEvent>().isPositionSave) return;    //Y座標が範囲外ならセーブ不可
 
         for (int num = 0; num < saveRangeZTop.Length; ++num)
         {

@@ -6,6 +6,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
     AudioSource source;
     bool isFadeIn, isFadeOut;
     float time, fadeTime, initVolume;
+    AudioSource outSource;                   //フェードアウトする音(フェードインとは別に持つ)
+    float outTime, outFadeTime, outInitVolume;
 
 
     public void Awake()     //DontDestoyonLoad()の設定
@@ -56,13 +58,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
             }
         }
         if(isFadeOut) {
-            time += Time.deltaTime;
-            source.volume = (float)(1d - time/fadeTime)*initVolume;
-            if(time >= fadeTime) {
-                source.volume = initVolume;
+            outTime += Time.deltaTime;
+            outSource.volume = (float)(1d - outTime/outFadeTime)*outInitVolume;
+            if(outTime >= outFadeTime) {
+                outSource.volume = outInitVolume;
                 isFadeOut = false;
-                source.Stop();
-                time = 0;
+                outSource.Stop();
+                outTime = 0;
             }
         }
     }
@@ -133,14 +135,14 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
     {
         foreach (AudioSource nam in sources)
         {
-            source = nam;
-            if (source.clip.name == name)
+            outSource = nam;
+            if (outSource.clip.name == name)
             {
                 this.isFadeOut = isFadeOut;
-                this.fadeTime = fadeTime;
-                initVolume = source.volume;
+                outFadeTime = fadeTime;
+                outInitVolume = outSource.volume;
                 if(!isFadeOut) {
-                    source.Stop();
+                    outSource.Stop();
                 }
                 break;
             }

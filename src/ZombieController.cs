@@ -256,7 +256,8 @@ public class ZombieController : MonoBehaviour {
 		}
 		
 		if (collider.tag == attackTag) {
-			// isDamage blocks further hits until the Damage state finishes playing below.
+			// isDamage blocks further hits until the Damage state finishes playing below, or clears at
+			// once when a hit leaves life at 1 or more and plays no damage reaction.
 			if (isDamage || isDead) return;
 			isDamage = true;
 			float damagePoint = collider.gameObject.GetComponent<Attack>().damagePoint;
@@ -307,6 +308,8 @@ public class ZombieController : MonoBehaviour {
 		} else if (life < 1.0f) {
 			SingletonMonoBehaviour<SoundManager>.Instance.SetPlay(gameObject, damageVoice);
 			animator.SetBool("damage", true);
+		} else {
+			isDamage = false;
 		}
 	}
 

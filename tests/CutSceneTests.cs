@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -101,6 +102,20 @@ public class CutSceneTests : GameTest
 		FlagManager.Instance.SetFlag("DialSolved", seals);
 		Do("tap CutScene SetStart Statue", "wait 1");
 		Assert.Equal(line, Line());
+	}
+
+	/// A branch leaves the rest of its row: the branched script plays once, from its first entry.
+	[Fact]
+	public void BranchLeavesTheRestOfItsRow()
+	{
+		Ready();
+		string folder = Path.Combine(Engine.ResourcesPath, "CutScenes");
+		File.WriteAllText(Path.Combine(folder, "TestBranch.txt"), "TIME:0,IFEVENT:CandleLit_0_TestBranched,SETFLAG:CandleLit_5\n");
+		File.WriteAllText(Path.Combine(folder, "TestBranched.txt"), "TIME:0,SETFLAG:WellLooks_++,PLAYSOUND:ok,END:\n");
+		Do("tap CutScene SetStart TestBranch", "wait 0.5");
+		Assert.Equal(0, Flag("CandleLit"));
+		Assert.Equal(1, Flag("WellLooks"));
+		Assert.False(Scene().isStart);
 	}
 
 	/// Player verbs: run to a target, back up to another, turn to face north, controls back.

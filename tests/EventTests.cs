@@ -80,11 +80,14 @@ public class EventTests : GameTest
 		Assert.Equal(1, Flag("JumpDone"));
 	}
 
-	/// The platform starts its script when the named object leaves it, once (flag list).
+	/// The platform starts its script when the named object leaves it, once (flag list), and while one of its OR flags holds.
 	[Fact]
 	public void ExitEventWaitsForTheNamedObjectAndItsFlags()
 	{
 		Ready();
+		OnEvent platform = Get<OnEvent>("Platform");
+		platform.confirmOrFlags = new[] { "TrapDone", "JumpDone" };
+		platform.confirmOrValues = new[] { 1, 1 };
 		Transform well = Obj("Well").transform;
 		well.position = new Vector3(0, 0, -3);
 		Do("wait 0.2");
@@ -92,6 +95,12 @@ public class EventTests : GameTest
 		Do("wait 0.2");
 		Assert.False(Scene().isStart);
 		Transform crate = Obj("Crate").transform;
+		crate.position = new Vector3(0, 0, -5);
+		Do("wait 0.2");
+		Assert.False(Scene().isStart);
+		FlagManager.Instance.SetFlag("JumpDone", 1);
+		crate.position = new Vector3(0, 0, -3);
+		Do("wait 0.2");
 		crate.position = new Vector3(0, 0, -5);
 		Do("wait 0.2");
 		Assert.Equal("CrateMoved", Scene().cutSceneName);

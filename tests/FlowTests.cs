@@ -163,5 +163,15 @@ public class FlowTests : GameTest
 		sound.Play("ok");
 		sound.Stop("ok");
 		Assert.True(Printed("[sound stop] ok (ManagerContainer)"));
+		sound.Play("Immersed", true, false, 0f);
+		sound.Stop("Immersed", true, 2f);
+		Do("wait 1");
+		sound.Play("goro05f", true, true, 2f);
+		Do("wait 1.5");
+		Assert.False(Source("Immersed").isPlaying);
+		Assert.Equal(0.6f, Source("Immersed").volume);
+		Do("wait 1");
+		Assert.True(Source("goro05f").isPlaying);
+		Assert.Equal(1f, Source("goro05f").volume);
 	}
 }

@@ -100,6 +100,25 @@ public class WorldTests : GameTest
 		Assert.False(Obj(zombie + "Hit").activeSelf);
 	}
 
+	/// <summary>G4: a zombie with more life takes each hit that leaves it standing, and the next one kills it.</summary>
+	[Fact]
+	public void ZombieWithMoreLifeTakesEveryHit()
+	{
+		Start();
+		ZombieController zombie = Get<ZombieController>("zombieRadar");
+		zombie.life = 2;
+		GameObject blast = Obj("Attack");
+		blast.transform.position = Pos("zombieRadar");
+		blast.SetActive(true);
+		Do("wait 0.1");
+		blast.SetActive(false);
+		Do("wait 0.1");
+		Assert.Equal(1f, zombie.life);
+		blast.SetActive(true);
+		Do("wait 0.1");
+		Assert.True(zombie.isDead);
+	}
+
 	/// <summary>G4: the gascan draws every zombie, which do not attack there; DialOpen's ChangeState lays zombiePatrol down.</summary>
 	[Fact]
 	public void GascanDrawsZombiesAndChangeStateLaysOneDown()
@@ -165,6 +184,11 @@ public class WorldTests : GameTest
 		Assert.True(Get<Rigidbody>("Crate").isKinematic);
 		float z = Pos("Crate").z;
 		Do("wait 1");
+		Assert.Equal(z, Pos("Crate").z);
+		Do("tap Player MoveToForward");
+		for (int i = 0; i < 60 && !Get<Animator>("Player").GetBool("push"); i++) Do("wait 0.1");
+		Do("tap Player MoveToBack", "wait 2");
+		Assert.True(Get<Rigidbody>("Crate").isKinematic);
 		Assert.Equal(z, Pos("Crate").z);
 	}
 
