@@ -250,7 +250,7 @@ public class CutScene : MonoBehaviour {
 
 			case "SETACTIVE:":
 				// The name must match a direct child of pausableObjects or eventObjects. Otherwise
-				// obj is null here.
+				// activeSetObj is null here.
 				GameObject activeSetObj = GetObject(values[1]);
 				activeSetObj.SetActive(bool.Parse(values[2]));
 				break;
@@ -327,7 +327,7 @@ public class CutScene : MonoBehaviour {
 					break;
 
 				case "RotateAdd":
-						player.GetComponent<CharaController>().animator.SetBool("walk", true);
+					player.GetComponent<CharaController>().animator.SetBool("walk", true);
 					float x = float.Parse(values[3]);float y = float.Parse(values[4]);float z = float.Parse(values[5]);
 					float time = float.Parse(values[6]);
 					string easetype = values[7];
@@ -363,13 +363,12 @@ public class CutScene : MonoBehaviour {
 		} else if ( values[1] == "Camera" ) {
 			switch ( values[2] ) {
 				case "Move":
-					float x1 = float.Parse(values[3]);
-					float y1 = float.Parse(values[4]);
-					float z1 = float.Parse(values[5]);
-					float time1 = float.Parse(values[6]);
-					string easetype1 = values[7];
-					GameObject obj1 = camManager.mainCamera.gameObject;
-					iTween.MoveTo(obj1, iTween.Hash("position", new Vector3(x1, y1, z1), "time", time1, "islocal", true, "easeType", easetype1));
+					float x = float.Parse(values[3]);
+					float y = float.Parse(values[4]);
+					float z = float.Parse(values[5]);
+					float time = float.Parse(values[6]);
+					string easetype = values[7];
+					iTween.MoveTo(camManager.mainCamera.gameObject, iTween.Hash("position", new Vector3(x, y, z), "time", time, "islocal", true, "easeType", easetype));
 					break;
 
 				case "RotateTo":
@@ -378,8 +377,7 @@ public class CutScene : MonoBehaviour {
 					float rotatedZ = float.Parse(values[5]);
 					float rotatedTime = float.Parse(values[6]);
 					string rotatedEasetype = values[7];
-					GameObject obj11 = camManager.mainCamera.gameObject;
-					iTween.RotateTo(obj11, iTween.Hash("rotation", new Vector3(rotatedX, rotatedY, rotatedZ), "time", rotatedTime, "islocal", true, "easeType", rotatedEasetype));
+					iTween.RotateTo(camManager.mainCamera.gameObject, iTween.Hash("rotation", new Vector3(rotatedX, rotatedY, rotatedZ), "time", rotatedTime, "islocal", true, "easeType", rotatedEasetype));
 					break;
 
 				case "Change":
@@ -401,7 +399,7 @@ public class CutScene : MonoBehaviour {
 			GameObject obj = GetObject( values[1] );
 			foreach ( Transform childObj in pausableObjects.transform ) {
 				if ( childObj.name == values[ 1 ] ) {
-					obj = obj = childObj.gameObject;
+					obj = childObj.gameObject;
 					break;
 				}
 			}
@@ -449,10 +447,10 @@ public class CutScene : MonoBehaviour {
 					break;
 
 				case "RotateTo":
-					float rotX1 = float.Parse(values[3]);float rotY1 = float.Parse(values[4]);float rotZ1 = float.Parse(values[5]);
-					float rotTime1 = float.Parse(values[6]);
-					string rotEasetype1 = values[7];
-					iTween.RotateTo(obj, iTween.Hash("rotation", new Vector3(rotX1, rotY1, rotZ1), "time", rotTime1, "islocal", true, "easeType", rotEasetype1));
+					float rotatedX = float.Parse(values[3]);float rotatedY = float.Parse(values[4]);float rotatedZ = float.Parse(values[5]);
+					float rotatedTime = float.Parse(values[6]);
+					string rotatedEasetype = values[7];
+					iTween.RotateTo(obj, iTween.Hash("rotation", new Vector3(rotatedX, rotatedY, rotatedZ), "time", rotatedTime, "islocal", true, "easeType", rotatedEasetype));
 					break;
 
 				case "MoveToTarget":
@@ -532,13 +530,13 @@ public class CutScene : MonoBehaviour {
 		// Only "Player" placement is handled. Any other value creates nothing.
 		if (values[2] == "Player") {
 			// The prefab must exist under Resources/Prefabs/Object.
-			GameObject childObj = (GameObject)Resources.Load("Prefabs/Object/" + objName);
-			GameObject obj = UnityEngine.Object.Instantiate(childObj);
+			GameObject prefab = (GameObject)Resources.Load("Prefabs/Object/" + objName);
+			GameObject obj = UnityEngine.Object.Instantiate(prefab);
 
 			obj.transform.SetParent(eventObjects.transform, true);
 			// Parented under eventObjects so GetObject and the position save can find it.
 			// Instantiate names it with a "(Clone)" suffix.
-			obj.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z);
+			obj.transform.position = player.transform.position;
 		}
 	}
 
