@@ -60,17 +60,17 @@ public class EventObjects : MonoBehaviour {
 		foreach (Transform obj in this.gameObject.transform) {
 			if (obj.gameObject.GetComponent<OnEvent>() != null) {
 				if ( obj.gameObject.GetComponent<OnEvent>().isPositionSave ) {
-					Position_Angle objpo = new Position_Angle();
+					Position_Angle objectPosition = new Position_Angle();
 
-					objpo.positionX = obj.position.x;
-					objpo.positionY = obj.position.y;
-					objpo.positionZ = obj.position.z;
+					objectPosition.positionX = obj.position.x;
+					objectPosition.positionY = obj.position.y;
+					objectPosition.positionZ = obj.position.z;
 
-					objpo.angleX = obj.eulerAngles.x;
-					objpo.angleY = obj.eulerAngles.y;
-					objpo.angleZ = obj.eulerAngles.z;
+					objectPosition.angleX = obj.eulerAngles.x;
+					objectPosition.angleY = obj.eulerAngles.y;
+					objectPosition.angleZ = obj.eulerAngles.z;
 
-					ObjectPositionManager.Instance.SetEventObject( sceneName + obj.name, objpo );
+					ObjectPositionManager.Instance.SetEventObject( sceneName + obj.name, objectPosition );
 				}
 			}
 		}

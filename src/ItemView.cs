@@ -5,7 +5,7 @@ public class ItemView : MonoBehaviour {
   Transform           item;
   Vector3             defaultSize;
   int                 menuSize;
-  float               adJustSize;
+  float               adjustSize;
   Vector3             maxSize, minSize;
   float               initialDistance;
   bool                isSet;
@@ -23,7 +23,7 @@ public class ItemView : MonoBehaviour {
     this.minSize = new Vector3(this.defaultSize.x * 0.5f, this.defaultSize.y * 0.5f, this.defaultSize.z*0.5f);
     this.maxSize = new Vector3(this.defaultSize.x * 4.0f, this.defaultSize.y * 4.0f, this.defaultSize.z*4.0f);
     this.menuSize = menuSize;
-    this.adJustSize = menuSize / 10000;
+    this.adjustSize = menuSize / 10000;
 
     // Keeps the last child as the item being viewed.
     foreach (Transform tmp in transform) {
@@ -108,7 +108,7 @@ public class ItemView : MonoBehaviour {
           Debug.Log(d);
           // Each pixel of pinch change is 1%. For example, +50 px gives 1.5x and -30 px gives
           // 0.7x.
-          float size     = (d) * 0.01f;
+          float size     = d * 0.01f;
           if (size < 0) {
             size *= -1;
             size = 1.0f - size;

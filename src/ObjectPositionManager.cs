@@ -8,7 +8,7 @@ public class ObjectPositionManager : SingletonMonoBehaviour<ObjectPositionManage
 	public static ObjectPositionManager Instance {
 		get {
 			if (instance == null) {
-				instance = FindObjectOfType<ObjectPositionManager>() as ObjectPositionManager;
+				instance = FindObjectOfType<ObjectPositionManager>();
 				if (instance == null) {
 					instance = new GameObject("ObjectPositionManager").AddComponent<ObjectPositionManager>();
 				}
@@ -37,9 +37,9 @@ public class ObjectPositionManager : SingletonMonoBehaviour<ObjectPositionManage
 		pausableObjects = new Dictionary<string, Position_Angle>();
 	}
 
-	public void SetEventObject(string eventObjecName, Position_Angle eventObject) {
+	public void SetEventObject(string eventObjectName, Position_Angle eventObject) {
 
-		eventObjects[eventObjecName] = eventObject;
+		eventObjects[eventObjectName] = eventObject;
 	}
 
 	public void SetPausableObject(string pausableObjectName, Position_Angle pausableObject) {

@@ -136,7 +136,7 @@ public class Pausable : MonoBehaviour {
         for(int i = 0; i < pausingRigidbodies.Length; ++i) {
             pausingRigidbodies[i].WakeUp();    
             pausingRigidbodies[i].velocity = rigidbodyVelocities[i].velocity;
-            pausingRigidbodies[i].angularVelocity = rigidbodyVelocities[i].angularVeloccity;
+            pausingRigidbodies[i].angularVelocity = rigidbodyVelocities[i].angularVelocity;
         }
         foreach(MonoBehaviour behaviour in pausingMonoBehaviours) {
             behaviour.enabled = true;
@@ -174,10 +174,10 @@ public class Pausable : MonoBehaviour {
     public void SavePausableObjectPosition()
     {
         string useSceneName;
-        Scene scene1 = SceneManager.GetActiveScene();
-        useSceneName = scene1.name;
+        Scene scene = SceneManager.GetActiveScene();
+        useSceneName = scene.name;
 
-        Position_Angle ObjectPosition;
+        Position_Angle objectPosition;
         foreach (Transform child in gameObject.transform)
         {
             if (child.GetComponent<ZombieController>() != null)
@@ -185,16 +185,16 @@ public class Pausable : MonoBehaviour {
                 //倒されたゾンビの位置と角度を保存する。
                 if (child.GetComponent<ZombieController>().isDead == true
                     && child.GetComponent<ZombieController>().isUnDead == false){
-                    ObjectPosition = new Position_Angle();
-                    ObjectPosition.positionX = child.position.x;
-                    ObjectPosition.positionY = child.position.y;
-                    ObjectPosition.positionZ = child.position.z;
+                    objectPosition = new Position_Angle();
+                    objectPosition.positionX = child.position.x;
+                    objectPosition.positionY = child.position.y;
+                    objectPosition.positionZ = child.position.z;
 
-                    ObjectPosition.angleX = child.eulerAngles.x;
-                    ObjectPosition.angleY = child.eulerAngles.y;
-                    ObjectPosition.angleZ = child.eulerAngles.z;
+                    objectPosition.angleX = child.eulerAngles.x;
+                    objectPosition.angleY = child.eulerAngles.y;
+                    objectPosition.angleZ = child.eulerAngles.z;
 
-                    ObjectPositionManager.Instance.SetPausableObject(useSceneName + child.name, ObjectPosition);
+                    ObjectPositionManager.Instance.SetPausableObject(useSceneName + child.name, objectPosition);
                 }
             }
         }

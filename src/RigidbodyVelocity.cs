@@ -3,10 +3,10 @@ using UnityEngine;
 public class RigidbodyVelocity {
 
 	public Vector3 velocity;
-	public Vector3 angularVeloccity;
+	public Vector3 angularVelocity;
 
 	public RigidbodyVelocity(Rigidbody rigidbody) {
 		velocity = rigidbody.velocity;
-		angularVeloccity = rigidbody.angularVelocity;
+		angularVelocity = rigidbody.angularVelocity;
 	}
 }
