@@ -102,16 +102,16 @@ public class Menu : MonoBehaviour {
 
 				// ボタンを生成
 				GameObject buttonPrefab = (GameObject)Resources.Load("Prefabs/Items/Button");
-				GameObject item = Instantiate(buttonPrefab) as GameObject;
+				GameObject item = Instantiate(buttonPrefab);
 
 				// ボタンのテキストをitemNameに変える
 				item.GetComponentInChildren<Text>().text = itemName;
 
 
-				string itemNameTmp = flagName;
+				string itemFlagName = flagName;
 
 				// アイテムボタンを押されたらItemChoose()を呼ぶ
-				item.GetComponent<Button>().onClick.AddListener(()=>{ItemChoose(itemNameTmp);});
+				item.GetComponent<Button>().onClick.AddListener(()=>{ItemChoose(itemFlagName);});
 
 				// ボタンを1つスクロールビューにセット
 				item.transform.SetParent(scrollView1Content.transform, false);
@@ -180,7 +180,7 @@ public class Menu : MonoBehaviour {
 		itemText.text = newDescription;
 
 		GameObject itemPrefab = (GameObject)Resources.Load("Prefabs/Items/" + flagName);
-		GameObject item = Instantiate(itemPrefab) as GameObject;
+		GameObject item = Instantiate(itemPrefab);
 
 		// アイテムの大きさを調整
 		int itemSize = ItemManager.Instance.items[flagName].menuSize;

@@ -19,30 +19,30 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
         }
         DontDestroyOnLoad(this.gameObject);         //この設定を行うとステージが変わっても音の初期化を行わない
 
-        Object[] tempAllSources = Resources.LoadAll("Sounds");
-        Object[] tempAllSoundsStatic = Resources.LoadAll("SystemSounds");
-        Object[] tempAllSourcesBGM = Resources.LoadAll("BGM");
+        Object[] allSounds = Resources.LoadAll("Sounds");
+        Object[] allSystemSounds = Resources.LoadAll("SystemSounds");
+        Object[] allBGM = Resources.LoadAll("BGM");
 
-        sources = new AudioSource[tempAllSources.Length + tempAllSoundsStatic.Length + tempAllSourcesBGM.Length];
+        sources = new AudioSource[allSounds.Length + allSystemSounds.Length + allBGM.Length];
 
-        for (int i = 0; i < tempAllSources.Length; i++)    //効果音のセット
+        for (int i = 0; i < allSounds.Length; i++)    //効果音のセット
         {
             sources[i] = gameObject.AddComponent<AudioSource>();
-            sources[i].clip = (AudioClip)tempAllSources[i];
+            sources[i].clip = (AudioClip)allSounds[i];
             sources[i].playOnAwake = false;
         }
 
-        for (int i = 0; i < tempAllSoundsStatic.Length; i++)    //指定された音の登録
+        for (int i = 0; i < allSystemSounds.Length; i++)    //指定された音の登録
         {
-            sources[i + tempAllSources.Length] = gameObject.AddComponent<AudioSource>();
-            sources[i + tempAllSources.Length].clip = (AudioClip)tempAllSoundsStatic[i];
-            sources[i + tempAllSources.Length].playOnAwake = false;
+            sources[i + allSounds.Length] = gameObject.AddComponent<AudioSource>();
+            sources[i + allSounds.Length].clip = (AudioClip)allSystemSounds[i];
+            sources[i + allSounds.Length].playOnAwake = false;
         }
 
-        for(int i = 0; i < tempAllSourcesBGM.Length; ++i) {
-            sources[i+ tempAllSources.Length + tempAllSoundsStatic.Length] = gameObject.AddComponent<AudioSource>();
-            sources[i + tempAllSources.Length + tempAllSoundsStatic.Length].clip = (AudioClip)tempAllSourcesBGM[i];
-            sources[i + tempAllSources.Length + tempAllSoundsStatic.Length].playOnAwake = false;
+        for(int i = 0; i < allBGM.Length; ++i) {
+            sources[i+ allSounds.Length + allSystemSounds.Length] = gameObject.AddComponent<AudioSource>();
+            sources[i + allSounds.Length + allSystemSounds.Length].clip = (AudioClip)allBGM[i];
+            sources[i + allSounds.Length + allSystemSounds.Length].playOnAwake = false;
         }
     }
 
@@ -59,7 +59,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
         }
         if(isFadeOut) {
             outTime += Time.deltaTime;
-            outSource.volume = (float)(1d - outTime/outFadeTime)*outInitVolume;
+            outSource.volume = (1f - outTime/outFadeTime)*outInitVolume;
             if(outTime >= outFadeTime) {
                 outSource.volume = outInitVolume;
                 isFadeOut = false;
@@ -71,11 +71,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void Play(string name)           //Playを動かす
     {
-        foreach (AudioSource nam in sources)   //音の名称が一致したら音を鳴らす
+        foreach (AudioSource sound in sources)   //音の名称が一致したら音を鳴らす
         {
-            if (nam.clip.name == name)
+            if (sound.clip.name == name)
             {
-                nam.Play();
+                sound.Play();
                 break;
             }
         }
@@ -83,8 +83,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void SetPlay(GameObject go, string name)           //Playを動かす
     {
-        foreach(AudioSource nam in sources){   //音の名称が一致したら音を鳴らす
-            if(nam.clip.name == name) {
+        foreach(AudioSource sound in sources){   //音の名称が一致したら音を鳴らす
+            if(sound.clip.name == name) {
 
                 if(go.GetComponent<AudioSource>() == null) {
                     AudioSource added = go.AddComponent<AudioSource>();
@@ -95,7 +95,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
                     added.maxDistance = 20f;
                 }
                 
-                go.GetComponent<AudioSource>().clip = nam.clip;
+                go.GetComponent<AudioSource>().clip = sound.clip;
                 go.GetComponent<AudioSource>().Play();
                 break;
             }
@@ -104,9 +104,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void Play(string name, bool isLoop, bool isFadeIn, float fadeTime)           //Playを動かす
     {
-        foreach (AudioSource nam in sources)   //音の名称が一致したら音を鳴らす
+        foreach (AudioSource sound in sources)   //音の名称が一致したら音を鳴らす
         {
-            source = nam;
+            source = sound;
             if (source.clip.name == name)
             {
                 source.loop = isLoop;               //ループさせる
@@ -121,11 +121,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void Stop(string name)               //stopさせる時はここに呼び出し。
     {
-        foreach (AudioSource nam in sources)
+        foreach (AudioSource sound in sources)
         {
-            if (nam.clip.name == name)
+            if (sound.clip.name == name)
             {
-                nam.Stop();
+                sound.Stop();
                 break;
             }
         }
@@ -133,9 +133,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void Stop(string name ,bool isFadeOut, float fadeTime)               //stopさせる時はここに呼び出し。
     {
-        foreach (AudioSource nam in sources)
+        foreach (AudioSource sound in sources)
         {
-            outSource = nam;
+            outSource = sound;
             if (outSource.clip.name == name)
             {
                 this.isFadeOut = isFadeOut;
@@ -151,11 +151,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 
     public void SetVolume(string name, float volume)
     {
-        foreach (AudioSource nam in sources)
+        foreach (AudioSource sound in sources)
         {
-            if (nam.clip.name == name)
+            if (sound.clip.name == name)
             {
-                nam.volume = volume;
+                sound.volume = volume;
                 break;
             }
         }
