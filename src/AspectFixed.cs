@@ -5,14 +5,12 @@ public class AspectFixed : MonoBehaviour {
 	public float m_y_aspect = 9.0f;
 
 	void Awake () {
-		Camera cmr = GetComponent <Camera> ();
-		Rect rt = calcAspect (m_x_aspect, m_y_aspect);
-		cmr.rect = rt;	
+		GetComponent <Camera> ().rect = calcAspect (m_x_aspect, m_y_aspect);
 	}
 
 	public Rect calcAspect (float width, float height) {
 		float target_aspect = width / height;
-		float window_aspect = (float)Screen.width / (float)Screen.height;
+		float window_aspect = (float)Screen.width / Screen.height;
 		float scale_height = window_aspect / target_aspect;
 
 		Rect rect = new Rect (0f, 0f, 1f, 1f);

@@ -47,7 +47,7 @@ public class CharaController : MonoBehaviour {
 	public float speedRun = 3.5f;
 	public float speedPush = 0.3f;
 	public float speedBack = -1.0f;
-	public float speedRotate = (float)140;
+	public float speedRotate = 140f;
 
 	private string attackTag = "Attack";
 	private string enemyAttackTag = "EnemyAttack";

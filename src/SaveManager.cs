@@ -21,9 +21,7 @@ public class SaveManager : MonoBehaviour {
 
         SaveData saveData = new SaveData();
 
-        System.DateTime dt = DateTime.Now;
-        string dtStr = dt.ToString("yyyy/MM/dd  HH:mm");
-        saveData.dateTime = dtStr;
+        saveData.dateTime = DateTime.Now.ToString("yyyy/MM/dd  HH:mm");
         saveData.sleepTime = GameTimer.Instance.totalTime;
 
         //デバック用の情報
@@ -85,8 +83,7 @@ public class SaveManager : MonoBehaviour {
     /// <returns></returns>
     public SaveData LoadSaveData(string number)
     {
-        SaveData loadData = SaveManager.Load<SaveData>(SAVEDATA + number);
-        return loadData;
+        return SaveManager.Load<SaveData>(SAVEDATA + number);
     }
 
 
@@ -121,8 +118,7 @@ public class SaveManager : MonoBehaviour {
         var value = PlayerPrefs.GetString(prefKey);
         var ms = new MemoryStream(Convert.FromBase64String(value));
 
-        var obj = (T)bf.Deserialize(ms);
-        return obj;
+        return (T)bf.Deserialize(ms);
     }
 
     //セーブデータに含まれる型(ゲーム自身の型・基本型・ジェネリックコレクション)だけを許可する
